@@ -171,9 +171,9 @@ namespace Game.UI
 			UIEventListener.Get(settingsView.btnNextLang.gameObject).onClick = null;
 			_languageManager.OnChangeLanguage -= UpdateLanguagesTogglesState;
 			_languageManager.OnChangeLanguage -= UpdateMusicSectionLabels;
-			// Only the sound slider's list is cleared here; the music slider keeps its handler
-			// across shows.
+			// Both sliders' lists are cleared here, so each show adds its handlers once.
 			settingsView.sliderSound.onChange.Clear();
+			settingsView.sliderMusic.onChange.Clear();
 		}
 
 		private void UpdateTabsStorageVisiblity()

@@ -9,18 +9,20 @@ namespace Assets.Scripts.Shared.Socialization
 
 		private static bool isTestServer = true;
 
+		private static string serverAddress = System.Environment.GetEnvironmentVariable("GAME_SERVER_ADDRESS") ?? "http://203.0.113.10:8092";
+
 		public static string SERVER_URL
 		{
 			get
 			{
 				if(isTestServer)
-					return "http://203.0.113.10:8092/puzzle";
+					return serverAddress + "/puzzle";
 				else
-					return "http://203.0.113.10:8092";
+					return serverAddress;
 			}
 		}
 
-		public static string SERVER_STATISTIC_URL		{ get { return "http://203.0.113.20:8080";}}
+		public static string SERVER_STATISTIC_URL		{ get { return System.Environment.GetEnvironmentVariable("STATISTIC_SERVER_ADDRESS") ?? "http://203.0.113.20:8080";}}
 
 
 		public static string REGISTER_USER_URL = SERVER_URL + "/profile/login/";
@@ -46,6 +48,22 @@ namespace Assets.Scripts.Shared.Socialization
 			get
 			{
 				return SERVER_URL + "/feedback/index?id=" + HARDWARE_ID;
+			}
+		}
+
+		public static string CONTENT_XML_URL
+		{
+			get
+			{
+				return SERVER_URL + "/content/xml";
+			}
+		}
+
+		public static string USER_CONTENT_SYNC_URL
+		{
+			get
+			{
+				return SERVER_URL + "/content/user/" + HARDWARE_ID;
 			}
 		}
 

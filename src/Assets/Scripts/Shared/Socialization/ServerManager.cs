@@ -8,7 +8,6 @@ using Assets.Scripts.Shared.Statistics;
 using Store.Utils;
 using SmartLocalization;
 using Soomla.Store;
-using Soomla.Examples;
 
 namespace Assets.Scripts.Shared.Socialization
 {
@@ -23,12 +22,12 @@ namespace Assets.Scripts.Shared.Socialization
         {
             RegisterUser();
             InfoDeviceRequest();
-            Statistics.OnGameComplete += SaveUserScore; 
+            Statistics.Statistics.OnGameComplete += SaveUserScore; 
         }
 
         private void OnDestroy()
         {
-            Statistics.OnGameComplete -= SaveUserScore; 
+            Statistics.Statistics.OnGameComplete -= SaveUserScore; 
         }
 
         private void RegisterUser()
@@ -165,7 +164,7 @@ namespace Assets.Scripts.Shared.Socialization
         static int getGeneratedFriendScore()
         {
             float maxScorePercent = 0.3f;
-            int currentGameScore = Statistics.GetGameDuration();
+            int currentGameScore = Statistics.Statistics.GetGameDuration();
 
             int expectedValue =  (int)(currentGameScore * UnityEngine.Random.Range(-1 * maxScorePercent, maxScorePercent));
             return currentGameScore - expectedValue;  
@@ -245,6 +244,12 @@ namespace Assets.Scripts.Shared.Socialization
 
         public static void TrackGameState(string PackageAlias, int ImagePositionInPackage, bool isNewGameStarted)
         {
+            HTTPRequest request = new HTTPRequest(new Uri(ServerConst.TRACK_GAME_URL(PackageAlias, ImagePositionInPackage, isNewGameStarted)),
+                    delegate (HTTPRequest req, HTTPResponse resp)
+                    {
+                        logResponse(req, resp);
+                    });
+            request.Send();
         }
 
         public static void CheckWipedPurchases()
@@ -269,14 +274,14 @@ namespace Assets.Scripts.Shared.Socialization
                 else
                 {
                     //if wiped account, and after reinstall purchesed some coins
-                    StoreInventory.TakeItem("puzzle.currency.coin", difference);
+                    StoreInventory.TakeItem("puzzle.currency.coin", -difference);
                 }
 
                 int savedBalance = CurrencyRewardManager.CurrentPiggyBankBalance;
                 SettingsManager.SetInt(SettingsManager.CurrentBalancePiggyBank, piggyBalanceServer);
 
             }
-            else if (!Statistics.IsCoinsRewarded)
+            else if (!Statistics.Statistics.IsCoinsRewarded)
             {
                 CurrencyRewardManager.SetInitialCurrencies();
             }

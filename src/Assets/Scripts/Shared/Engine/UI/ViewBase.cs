@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Shared.Engine.UI
+{
+	/// <summary>A screen's widgets, assigned in its prefab.</summary>
+	public class ViewBase : MonoBehaviour { }
+}
