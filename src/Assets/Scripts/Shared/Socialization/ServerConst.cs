@@ -9,12 +9,11 @@ namespace Assets.Scripts.Shared.Socialization
 
 		private static bool isTestServer = true;
 
-		private static string serverAddress = System.Environment.GetEnvironmentVariable("GAME_SERVER_ADDRESS") ?? "http://203.0.113.10:8092";
-
 		public static string SERVER_URL
 		{
 			get
 			{
+				string serverAddress = System.Environment.GetEnvironmentVariable("GAME_SERVER_ADDRESS") ?? "http://203.0.113.10:8092";
 				if(isTestServer)
 					return serverAddress + "/puzzle";
 				else
