@@ -43,7 +43,7 @@ namespace BestHTTP
 					HttpResponseMessage answer = client.Send(message);
 					response = new HTTPResponse((int)answer.StatusCode, answer.ReasonPhrase, answer.Content.ReadAsStringAsync().Result);
 				}
-				catch (HttpRequestException)
+				catch (Exception)
 				{
 				}
 				return () => callback(this, response);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using Assets.Scripts.Shared;
 using Assets.Scripts.Shared.Engine.UI;
 using Assets.Scripts.Shared.Socialization;
@@ -223,9 +224,9 @@ public class ScreenTests : GameTest
 	}
 
 	[Fact]
-	public void ContentSyncShowsItsOutcome()
+	public async Task ContentSyncShowsItsOutcome()
 	{
-		Client.PostAsync(ServerConst.USER_CONTENT_SYNC_URL, new System.Net.Http.StringContent(File.ReadAllText(ContentLoader.GetStoragePath()))).Wait();
+		await Client.PostAsync(ServerConst.USER_CONTENT_SYNC_URL, new System.Net.Http.StringContent(File.ReadAllText(ContentLoader.GetStoragePath())));
 		openSettings();
 		Click("supportTab");
 		Click("btnUploadContent");

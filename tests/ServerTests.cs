@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using System.Net.Http;
 using Assets.Scripts.Shared;
 using Assets.Scripts.Shared.Socialization;
@@ -57,12 +58,12 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
-	public void AFinishedGameSavesTheScoreAndGeneratesOneForPlayersWithNone()
+	public async Task AFinishedGameSavesTheScoreAndGeneratesOneForPlayersWithNone()
 	{
 		Content.LastUsed = Content.GetPictureSet("JuicyFruits").Pictures[1];
 		string level = GameState.Mode.ToString(), rotation = GameState.GetRotation().ToString();
-		Client.GetStringAsync(Address + "/puzzle/profile/login/friend").Wait();
-		Client.GetStringAsync(Address + "/puzzle/highscore/score/rival?score=50&image=Cherries&level=" + level + "&rotataion=" + rotation).Wait();
+		await Client.GetStringAsync(Address + "/puzzle/profile/login/friend");
+		await Client.GetStringAsync(Address + "/puzzle/highscore/score/rival?score=50&image=Cherries&level=" + level + "&rotataion=" + rotation);
 		Statistics.CompleteGame(100);
 		Program.Settle();
 		Assert.Equal(100, GameServer.Scores[(Id, "Cherries", level, rotation)]);
@@ -136,7 +137,7 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
-	public void SyncUploadsTheLocalContentOrDownloadsADifferentCopy()
+	public async Task SyncUploadsTheLocalContentOrDownloadsADifferentCopy()
 	{
 		string local = File.ReadAllText(ContentLoader.GetStoragePath()), other = local.Replace("Lemons", "Limes");
 		List<string> ends = new List<string>();
@@ -146,7 +147,7 @@ public class ServerTests : GameTest
 		Program.Settle();
 		Synchronization.SyncUserContent();
 		Program.Settle();
-		Client.PostAsync(ServerConst.USER_CONTENT_SYNC_URL, new StringContent(other)).Wait();
+		await Client.PostAsync(ServerConst.USER_CONTENT_SYNC_URL, new StringContent(other));
 		Synchronization.SyncUserContent();
 		Program.Settle();
 		string downloaded = File.ReadAllText(ContentLoader.GetStoragePath());
