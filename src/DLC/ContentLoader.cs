@@ -44,13 +44,9 @@ namespace DLC
 			StoreHelper.UpdatePackagesStatus();
 		}
 
-		public static void Fetch(bool onlyIfExpired)
+		/// <summary>The start-up fetch (true) and the player's update (false) fetch alike.</summary>
+		public static void Fetch(bool isStartupFetch)
 		{
-			if (onlyIfExpired && !IsExpired)
-			{
-				OnFetchCompleted?.Invoke(true);
-				return;
-			}
 			new HTTPRequest(new Uri(ServerConst.CONTENT_XML_URL), (req, resp) =>
 			{
 				bool fetched = resp != null && resp.IsSuccess;

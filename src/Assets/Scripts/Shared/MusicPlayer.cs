@@ -48,9 +48,9 @@ namespace Assets.Scripts.Shared
 
 		static AudioClip[] Playlist(bool userPlaylist)
 		{
-			string folder = Path.Combine(Application.persistentDataPath, "Music");
 			if (!userPlaylist)
 				return DefaultTracks.Select(track => Resources.Load<AudioClip>(track)).ToArray();
+			string folder = Path.Combine(Application.persistentDataPath, "Music");
 			return Directory.Exists(folder) ? Directory.GetFiles(folder).Select(file => new AudioClip { name = Path.GetFileName(file) }).ToArray() : new AudioClip[0];
 		}
 
