@@ -49,7 +49,7 @@ namespace Game.UI
 		/// </summary>
 		private bool isInit = true;
 
-		private SettingsViewController.TABS_STATES CurrentTabState = SettingsViewController.TABS_STATES.PROFILE;
+		private TABS_STATES CurrentTabState = TABS_STATES.PROFILE;
 
 		private bool isUpdateContentClicked;
 
@@ -79,9 +79,9 @@ namespace Game.UI
 		public override void PrepareViewBeforeShow()
 		{
 			base.PrepareViewBeforeShow();
-			// Delegate.Remove in PrepareViewBeforeHide matches this entry by target and method, so
+			// The removal in PrepareViewBeforeHide matches this entry by target and method, so
 			// the two calls cancel out even though each builds a new delegate.
-			UpdateMusicSectionSettingStateAction = (System.Action)Delegate.Combine(UpdateMusicSectionSettingStateAction, new System.Action(UpdateMusicSectionState));
+			UpdateMusicSectionSettingStateAction += UpdateMusicSectionState;
 			Synchronization.OnUploadEnd += OnUploadComplited;
 			DLC.Purchases.StoreEventHandler.OnStoreTransactionsRestorationCompleted += StoreTransactionsRestorationComplete;
 			UIEventListener.Get(settingsView.btnRestorePurchases.gameObject).onClick = OnRestorePurchasesBtnClicked;
@@ -148,7 +148,7 @@ namespace Game.UI
 			base.PrepareViewBeforeHide();
 			// Must mirror the subscriptions in PrepareViewBeforeShow; the static events would
 			// otherwise keep this controller alive and call into a hidden view.
-			UpdateMusicSectionSettingStateAction = (System.Action)Delegate.Remove(UpdateMusicSectionSettingStateAction, new System.Action(UpdateMusicSectionState));
+			UpdateMusicSectionSettingStateAction -= UpdateMusicSectionState;
 			Synchronization.OnUploadEnd -= OnUploadComplited;
 			DLC.Purchases.StoreEventHandler.OnStoreTransactionsRestorationCompleted -= StoreTransactionsRestorationComplete;
 			UIEventListener.Get(settingsView.profileTab.gameObject).onClick = null;
@@ -263,20 +263,19 @@ namespace Game.UI
 
 		private void OnReportIssueBtnClick(GameObject go)
 		{
-			string value = settingsView.emailInputField.value;
-			string value2 = settingsView.userNameInputField.value;
+			string email = settingsView.emailInputField.value;
+			string nickName = settingsView.userNameInputField.value;
 			// Each required marker shows only for its own empty field; the table is repositioned
 			// after so the markers take space.
-			settingsView.userNameRequiredField.SetActive(string.IsNullOrEmpty(value2));
-			settingsView.emailNameRequiredField.SetActive(string.IsNullOrEmpty(value));
+			settingsView.userNameRequiredField.SetActive(string.IsNullOrEmpty(nickName));
+			settingsView.emailNameRequiredField.SetActive(string.IsNullOrEmpty(email));
 			SaveProfile();
 			settingsView.InputFieldsTable.Reposition();
 			// Nothing is sent unless both email and nickname are filled in.
-			if (!string.IsNullOrEmpty(value) && !string.IsNullOrEmpty(value2))
+			if (!string.IsNullOrEmpty(email) && !string.IsNullOrEmpty(nickName))
 			{
-				Constants.USER_NICKNAME = value2;
-				SettingsManager.SetString("user_email", value);
-				string storagePath = ContentLoader.GetStoragePath();
+				Constants.USER_NICKNAME = nickName;
+				SettingsManager.SetString("user_email", email);
 				SendContentToServer();
 				SendReportIssueEmail(false);
 			}
@@ -291,28 +290,28 @@ namespace Game.UI
 		{
 			try
 			{
-				string text = FileUtils.CombinePath(Application.temporaryCachePath, "AllContent.txt");
-				string text2 = FileUtils.CombinePath(Application.temporaryCachePath, "Content.zip");
-				string text3 = FileUtils.CombinePath(Application.temporaryCachePath, "UserData.txt");
+				string allContentPath = FileUtils.CombinePath(Application.temporaryCachePath, "AllContent.txt");
+				string zipPath = FileUtils.CombinePath(Application.temporaryCachePath, "Content.zip");
+				string userDataPath = FileUtils.CombinePath(Application.temporaryCachePath, "UserData.txt");
 				StringBuilder buffer = new StringBuilder();
-				((IEnumerable<string>)FileUtils.GetAllFilesInDirectory(Application.persistentDataPath)).ToList().ForEach(delegate(string fileName)
+				FileUtils.GetAllFilesInDirectory(Application.persistentDataPath).ToList().ForEach(delegate(string fileName)
 				{
 					buffer.Append(fileName + "\n");
 				});
 				// The two text files are temporary; they are deleted once zipped, and on failure
 				// they may be left in the cache.
-				File.WriteAllText(text, buffer.ToString());
-				File.WriteAllText(text3, GetUserDataShippingData());
-				List<string> list = ((IEnumerable<string>)FileUtils.GetAllFilesInDirectory(URLManager.SavedGamesPath)).ToList();
+				File.WriteAllText(allContentPath, buffer.ToString());
+				File.WriteAllText(userDataPath, GetUserDataShippingData());
+				List<string> list = FileUtils.GetAllFilesInDirectory(URLManager.SavedGamesPath).ToList();
 				list.Add(ContentLoader.GetStoragePath());
 				list.Add(URLManager.ProgressStoragePath);
-				list.Add(text);
-				list.Add(text3);
+				list.Add(allContentPath);
+				list.Add(userDataPath);
 				list.Add(URLManager.SavedGamesInfoPath);
-				FileUtils.ZipFile(text2, "ZIP_PASSWORD_PLACEHOLDER", list.ToArray());
-				FileUtils.DeleteFile(text);
-				FileUtils.DeleteFile(text3);
-				return text2;
+				FileUtils.ZipFile(zipPath, "ZIP_PASSWORD_PLACEHOLDER", list.ToArray());
+				FileUtils.DeleteFile(allContentPath);
+				FileUtils.DeleteFile(userDataPath);
+				return zipPath;
 			}
 			catch (Exception exception)
 			{
@@ -370,7 +369,7 @@ namespace Game.UI
 		/// </summary>
 		private bool isNeedSave(string text, string defaultText)
 		{
-			return !text.Equals(defaultText) && !string.IsNullOrEmpty(text) && !string.IsNullOrEmpty(text);
+			return !text.Equals(defaultText) && !string.IsNullOrEmpty(text);
 		}
 
 		private void SetAvatar()
@@ -381,7 +380,7 @@ namespace Game.UI
 				playerInfo.LoadPlayerInfo();
 				Sprite sprite = Resources.Load<Sprite>(URLManager.GetPathIconUsersInResources(playerInfo.InternalAvatar));
 				// Falls back to the avatar icon "0" when the saved avatar has no matching sprite.
-				settingsView.avatar.sprite2D = ((!(sprite != null)) ? Resources.Load<Sprite>(URLManager.GetPathIconUsersInResources(0.ToString())) : sprite);
+				settingsView.avatar.sprite2D = (sprite != null) ? sprite : Resources.Load<Sprite>(URLManager.GetPathIconUsersInResources(0.ToString()));
 			}
 			else
 			{
@@ -422,11 +421,11 @@ namespace Game.UI
 				// The frame passed to the picker is the widget's top-left screen corner plus its
 				// size.
 				Vector2 widgetSize = UIManager.WidgetSizeInScreenSpace(settingsView.NativeIosMediaPickerViewContoller);
-				Vector3[] array = UIManager.WidgetCornersInScreenSpace(settingsView.NativeIosMediaPickerViewContoller);
+				Vector3[] corners = UIManager.WidgetCornersInScreenSpace(settingsView.NativeIosMediaPickerViewContoller);
 				float[] frame = new float[4]
 				{
-					array[1].x,
-					array[1].y,
+					corners[1].x,
+					corners[1].y,
 					widgetSize.x,
 					widgetSize.y
 				};
@@ -499,17 +498,17 @@ namespace Game.UI
 
 		private void updateLangButtonState(GameObject go, SmartCultureInfo info)
 		{
-			UIButtonColor component = go.GetComponent<UIButtonColor>();
+			UIButtonColor button = go.GetComponent<UIButtonColor>();
 			// Disables the arrow when the current language is already at that end of the list.
 			if (_availableLanguages.Current == info)
 			{
-				component.isEnabled = false;
-				component.SetState(UIButtonColor.State.Disabled, true);
+				button.isEnabled = false;
+				button.SetState(UIButtonColor.State.Disabled, true);
 			}
 			else
 			{
-				component.isEnabled = true;
-				component.SetState(UIButtonColor.State.Normal, true);
+				button.isEnabled = true;
+				button.SetState(UIButtonColor.State.Normal, true);
 			}
 		}
 
@@ -527,7 +526,7 @@ namespace Game.UI
 			MusicPlayer.SoundVolume = settingsView.sliderSound.value;
 			// A slider at exactly zero also turns the channel off, so muting is the same as
 			// dragging to zero.
-			if ((double)settingsView.sliderSound.value == 0.0)
+			if (settingsView.sliderSound.value == 0f)
 			{
 				MusicPlayer.isSoundEnabled = false;
 			}
@@ -540,7 +539,7 @@ namespace Game.UI
 		private void OnMusicChange()
 		{
 			MusicPlayer.SeMusicVolume(settingsView.sliderMusic.value);
-			if ((double)settingsView.sliderMusic.value == 0.0)
+			if (settingsView.sliderMusic.value == 0f)
 			{
 				MusicPlayer.isMusicEnabled = false;
 			}
@@ -639,9 +638,8 @@ namespace Game.UI
 
 		private void UpdateRestorePurchasedLabel()
 		{
-			SmartLocalization.LanguageManager instance = SmartLocalization.LanguageManager.Instance;
 			string key = (!PurchasedRestored) ? "SettingsView.btnRestorePurchasesLabel" : "Restore_Purchases_Label";
-			settingsView.RestorePurchasesLabel.text = instance.GetTextValue(key);
+			settingsView.RestorePurchasesLabel.text = LanguageManager.Instance.GetTextValue(key);
 		}
 
 		private void OnUploadComplited(bool isContentDownload, bool isBonusReceived)
