@@ -159,7 +159,6 @@ namespace Game.UI
 
 		static void openLastPlayedPackage()
 		{
-			var set = Content.GetPictureSet(GameState.PictureSetAlias) ;
 			switch(_lastPictureSetType)
 			{
 				case PictureSetType.MY_IMAGES:

@@ -119,10 +119,9 @@ namespace Assets.Scripts.Shared.Socialization
 		
 		public static string GetCustomSaveScoreRequest(string id, int score, string image, int level, bool rotation, bool generated)
 		{
-			var req = SAVE_USER_SCORE_URL + id +
+			return SAVE_USER_SCORE_URL + id +
 					"?score=" + score + "&image=" + image +
 					"&level=" + level + "&rotataion=" + rotation + "&generated=" + (generated ? "true" : "false");
-			return req;
 		}
 		
 		

@@ -130,11 +130,10 @@ namespace Assets.Scripts.Shared.Socialization
                 return;
             try
             {
-                var dict = Json.Deserialize(response.DataAsText) as Dictionary<string, object>; 
-                var t = Json.Deserialize(response.DataAsText) as List<object>;
-                foreach(var users in t)
+                var users = Json.Deserialize(response.DataAsText) as List<object>;
+                foreach(var user in users)
                 {
-                    processUser(users);
+                    processUser(user);
                 }
             }
             catch(Exception e)
@@ -254,7 +253,6 @@ namespace Assets.Scripts.Shared.Socialization
 
         public static void CheckWipedPurchases()
         {
-            List<string> wipedPurchases = new List<string>();
             string purchasesString = GetUserShippingData();
             var hashset = PurchaseParser.Parse(purchasesString);
 
@@ -277,7 +275,6 @@ namespace Assets.Scripts.Shared.Socialization
                     StoreInventory.TakeItem("puzzle.currency.coin", -difference);
                 }
 
-                int savedBalance = CurrencyRewardManager.CurrentPiggyBankBalance;
                 SettingsManager.SetInt(SettingsManager.CurrentBalancePiggyBank, piggyBalanceServer);
 
             }
