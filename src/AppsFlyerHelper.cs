@@ -4,7 +4,7 @@ using Assets.Scripts.Shared.Plugins.AppsFlyer;
 using Soomla.Store;
 
 /// <summary>
-/// Сlass for integration AppsOFlyer sdk
+/// Class for integration AppsFlyer sdk
 /// </summary>
 public class AppsFlyerHelper : MonoBehaviour 
 {
@@ -56,7 +56,7 @@ public class AppsFlyerHelper : MonoBehaviour
 	#region Esentials functions
 
     /// <summary>
-    /// Setups the AppsOlyer.
+    /// Setups the AppsFlyer.
     /// </summary>
     public static void SetupAppsFlyer(string AppsFlyerDevKey, string AppId)
     {
@@ -65,7 +65,7 @@ public class AppsFlyerHelper : MonoBehaviour
     }
 
 	/// <summary>
-	/// Inits the AppsOlyer functionality
+	/// Inits the AppsFlyer functionality
 	/// </summary>
 	void InitAppsFlyer()
 	{

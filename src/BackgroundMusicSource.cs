@@ -6,7 +6,7 @@ public class BackgroundMusicSource : MonoBehaviour {
 
     void Awake()
     {
-        if (instance != null && instance != this) // this prevents many "BackroundMusicSource" in game after each tap on close market
+        if (instance != null && instance != this) // this prevents many "BackgroundMusicSource" in game after each tap on close market
             Destroy(this.gameObject);
         else
             DontDestroyOnLoad(this.gameObject); // if it is needed to save it during loading a new level.
