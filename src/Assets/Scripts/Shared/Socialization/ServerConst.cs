@@ -158,7 +158,7 @@ namespace Assets.Scripts.Shared.Socialization
 			if (!string.IsNullOrEmpty(userName))
 			{
 				sb.Append("name=");
-				sb.Append(userName);
+				sb.Append(WWW.EscapeURL(userName));
 			}
 		}
 		
@@ -168,7 +168,7 @@ namespace Assets.Scripts.Shared.Socialization
 			if (!string.IsNullOrEmpty(photo))
 			{
 				sb.Append("&photoLink=");
-				sb.Append(photo);
+				sb.Append(WWW.EscapeURL(photo));
 			}
 		}
 		
@@ -178,7 +178,7 @@ namespace Assets.Scripts.Shared.Socialization
 			if (!string.IsNullOrEmpty(fbId))
 			{
 				sb.Append("&fbId=");
-				sb.Append(fbId);
+				sb.Append(WWW.EscapeURL(fbId));
 			}
 		}
 		
@@ -188,7 +188,7 @@ namespace Assets.Scripts.Shared.Socialization
 			if (!string.IsNullOrEmpty(lang))
 			{
 				sb.Append("&language=");
-				sb.Append(lang);
+				sb.Append(WWW.EscapeURL(lang));
 			}
 		}
 		
@@ -199,7 +199,7 @@ namespace Assets.Scripts.Shared.Socialization
 			if (!string.IsNullOrEmpty(email))
 			{
 				sb.Append("&email="); 
-				sb.Append(email);
+				sb.Append(WWW.EscapeURL(email));
 			}
 		}
 
