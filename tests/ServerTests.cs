@@ -53,6 +53,8 @@ public class ServerTests : GameTest
 		ServerManager.SendPurchaseEvent("puzzle.package.wildanimals");
 		Program.Settle();
 		ServerManager.CheckWipedPurchases();
+		Assert.Equal(0, StoreInventory.GetItemBalance("puzzle.package.wildanimals"));
+		Program.Settle();
 		Assert.Equal(1, StoreInventory.GetItemBalance("puzzle.package.wildanimals"));
 		Assert.True(Content.GetPictureSet("WildAnimals").IsPurchased);
 	}
@@ -75,12 +77,12 @@ public class ServerTests : GameTest
 	[Fact]
 	public void ProfileSaveSendsNameAndEmail()
 	{
-		Constants.USER_NICKNAME = "Mila";
-		SettingsManager.SetString("user_email", "mila@example.com");
+		Constants.USER_NICKNAME = "Mila & Jo";
+		SettingsManager.SetString("user_email", "mila+1@example.com");
 		ServerManager.RegisterFacebookUser();
 		Program.Settle();
-		Assert.Equal("Mila", GameServer.Profiles[Id]["name"]);
-		Assert.Equal("mila@example.com", GameServer.Profiles[Id]["email"]);
+		Assert.Equal("Mila & Jo", GameServer.Profiles[Id]["name"]);
+		Assert.Equal("mila+1@example.com", GameServer.Profiles[Id]["email"]);
 	}
 
 	[Fact]

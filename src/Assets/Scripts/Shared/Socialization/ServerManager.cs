@@ -125,7 +125,7 @@ namespace Assets.Scripts.Shared.Socialization
 
         static void parseRecordsTable(HTTPResponse response)
         {
-            if (response.StatusCode != 200 
+            if (response == null || response.StatusCode != 200 
                 || string.IsNullOrEmpty(response.DataAsText))
                 return;
             try
@@ -253,10 +253,16 @@ namespace Assets.Scripts.Shared.Socialization
 
         public static void CheckWipedPurchases()
         {
-            string purchasesString = GetUserShippingData();
-            var hashset = PurchaseParser.Parse(purchasesString);
+            HTTPRequest request = new HTTPRequest(new Uri(ServerConst.USER_SHIPPING_DATA_URL),
+                delegate (HTTPRequest req, HTTPResponse resp)
+                {
+                    logResponse(req, resp);
+                    string purchasesString = resp != null && resp.IsSuccess ? resp.DataAsText : string.Empty;
+                    var hashset = PurchaseParser.Parse(purchasesString);
 
-            PurchaseParser.RestorePurchases(hashset);
+                    PurchaseParser.RestorePurchases(hashset);
+                });
+            request.Send();
         }
 
         static void CheckWipedCurrency()
