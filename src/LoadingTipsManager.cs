@@ -25,10 +25,10 @@ public class LoadingTipsManager : MonoBehaviour {
 			tipsList = tipsFile.ToString().Split(new char[] { '.' }).ToList();
 			for(int i=0;i<tipsList.Count;i++)
 			{
-				if(tipsList[i] != string.Empty)
-					tipsList[i] = tipsList[i].Remove(0,tipsList[i].IndexOf(" "));
+				if(tipsList[i].Trim() != string.Empty)
+					tipsList[i] = tipsList[i].Remove(0,tipsList[i].IndexOf(" ") + 1);
 				else
-					tipsList.RemoveAt(i);
+					tipsList.RemoveAt(i--);
 			}
 		}catch(System.Exception){
 			Debug.Log("Error parsing tips file");

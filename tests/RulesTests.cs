@@ -72,6 +72,9 @@ public class RulesTests : GameTest
 		Assert.Equal(string.Empty, tipFrom(string.Empty));
 		Assert.StartsWith("Tip: ", tipFrom(Resources.Load<TextAsset>("tips").text));
 		Assert.Equal(LanguageManager.Instance.GetTextValue("LoadingTip2"), tipFrom("1 LoadingTip2."));
+		tipFrom("1 LoadingTip2.\n");
+		for (int i = 0; i < 20; i++)
+			Assert.Equal(LanguageManager.Instance.GetTextValue("LoadingTip2"), LoadingTipsManager.GetRandomTip());
 	}
 
 	static string tipFrom(string tips)
